@@ -35,6 +35,18 @@ namespace Welririx.Billing
 		{
 			// ***** Wire up the events for the controls to the methods below ***** //
 			this.Load += new System.EventHandler(this.Page_Load);
+			this.ebAgingBlock1.TextChanged += new System.EventHandler(this.AgingBlock_TextChanged);
+			this.ebAgingBlock2.TextChanged += new System.EventHandler(this.AgingBlock_TextChanged);
+			this.ebAgingBlock3.TextChanged += new System.EventHandler(this.AgingBlock_TextChanged);
+			this.ebAgingBlock4.TextChanged += new System.EventHandler(this.AgingBlock_TextChanged);
+		}
+
+		/// <summary>
+		/// A changed aging block turns Save back on.
+		/// </summary>
+		private void AgingBlock_TextChanged(object sender, System.EventArgs e)
+		{
+			((AgingBlocksSetupApplet)this.Applet).EnableSaveButton();
 		}
 	}
 
