@@ -185,7 +185,7 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
-		protected Result OpenMessageBox(string message)
+		public Result OpenMessageBox(string message)
 		{
 			Page.MessageBoxes.Add(message);
 			return Result.Success;
@@ -239,7 +239,7 @@ namespace Welririx.UI.Web.Controls
 			}
 			else if( Page.IsPostBack )
 			{
-				applet.Page.MessageBoxes.Add("\"" + Text + "\" is not a number.");
+				applet.OpenMessageBox("\"" + Text + "\" is not a number.");
 			}
 		}
 
@@ -272,7 +272,7 @@ namespace Welririx.UI.Web.Controls
 				Result result = Applet.DefaultSaveRule();
 				if( !result.IsSuccess )
 				{
-					Applet.Page.MessageBoxes.Add(result.Message);
+					Applet.OpenMessageBox(result.Message);
 				}
 			};
 			NavButton("btnCancel").Click += delegate
