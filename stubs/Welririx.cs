@@ -108,13 +108,14 @@ namespace Welririx.Core.Business
 		{
 			lock( m_Rows )
 			{
+				string id = table + "/" + key;
 				object[] stored;
-				m_Rows.TryGetValue(table + "/" + key, out stored);
+				m_Rows.TryGetValue(id, out stored);
 				if( !(stored ?? new object[0]).SequenceEqual(read ?? new object[0]) )
 				{
 					return new Result(this, read == null ? 2018 : 6011, ResultSeverity.Error, "Someone else has stored this row.");
 				}
-				m_Rows[table + "/" + key] = row;
+				m_Rows[id] = row;
 				return Result.Success;
 			}
 		}
@@ -233,11 +234,15 @@ namespace Welririx.UI.Web.Controls
 			m_Component = applet.CompList.GetByID(ComponentID);
 			m_Property = m_Component.GetType().GetProperty(Property);
 			int value;
-			if( Page.IsPostBack && int.TryParse(Text, out value) )
+			if( !Page.IsPostBack )
+			{
+				return;
+			}
+			if( int.TryParse(Text, out value) )
 			{
 				m_Property.SetValue(m_Component, value);
 			}
-			else if( Page.IsPostBack )
+			else
 			{
 				applet.OpenMessageBox("\"" + Text + "\" is not a number.");
 			}
@@ -257,7 +262,7 @@ namespace Welririx.UI.Web.Controls
 
 		protected internal VisualApplet Applet { get; private set; }
 
-		private IButtonControl NavButton(string id) => (IButtonControl)FindControl("NavBar").FindControl(id);
+		private System.Web.UI.Control BarButton(string barID, string buttonID) => FindControl(barID).FindControl(buttonID);
 
 		protected override void OnInit(EventArgs e)
 		{
@@ -267,7 +272,7 @@ namespace Welririx.UI.Web.Controls
 			{
 				Response.Redirect("~/");
 			}
-			NavButton("btnSave").Click += delegate
+			((IButtonControl)BarButton("NavBar", "btnSave")).Click += delegate
 			{
 				Result result = Applet.DefaultSaveRule();
 				if( !result.IsSuccess )
@@ -275,7 +280,7 @@ namespace Welririx.UI.Web.Controls
 					Applet.OpenMessageBox(result.Message);
 				}
 			};
-			NavButton("btnCancel").Click += delegate
+			((IButtonControl)BarButton("NavBar", "btnCancel")).Click += delegate
 			{
 				Applet.Close();
 				Session.Remove(AppletKey);
@@ -289,7 +294,7 @@ namespace Welririx.UI.Web.Controls
 			Title = Applet.Page.TabTitle;
 			foreach( CmdSetInternalButtonDisabled command in Applet.Page.Commands )
 			{
-				((WebControl)FindControl(command.BarID).FindControl(command.ButtonID)).Enabled = !command.Disabled;
+				((WebControl)BarButton(command.BarID, command.ButtonID)).Enabled = !command.Disabled;
 			}
 			string alerts = string.Concat(Applet.Page.MessageBoxes.Select(message => "alert(" + HttpUtility.JavaScriptStringEncode(message, true) + ");"));
 			ClientScript.RegisterStartupScript(GetType(), "MessageBoxes", alerts, true);
