@@ -254,10 +254,9 @@ namespace Welririx.Billing
 						// user sees the RecordChanged message and the component reloads the stored
 						// record, so the next save goes through Update.
 						this.SaveStateValue( m_Modify , "true" );
-						string messageId = "RecordChanged";
 						// Assigning rather than adding replaces the failed save result, so the
 						// conflict is reported only through the message box.
-						result = this.DisplayMessage( messageId );
+						result = this.DisplayMessage( "RecordChanged" );
 						result += agingBlocks.LoadByKey();
 					}
 					else // NOT A SUCCCESS
@@ -270,15 +269,13 @@ namespace Welririx.Billing
 				}
 				else
 				{	
-					string messageId = string.Empty;
 					// Only this validation code means the blocks are out of order and gets a
 					// message box; any other validation failure is added as an error.
 					if(result.Code ==6940999)
 					{
-						messageId = "AgeBlockOrderErr";
 						// Assigning here drops the validation failure, so the caller sees only the
 						// outcome of showing the message.
-						result = this.DisplayMessage( messageId );
+						result = this.DisplayMessage( "AgeBlockOrderErr" );
 					}
 					else
 					{
