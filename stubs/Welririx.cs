@@ -91,14 +91,14 @@ namespace Welririx.Core.Business
 	// ***** Stand-in of the database: rows by table and key ***** //
 	public class Database
 	{
-		private readonly Dictionary<string, object[]> m_Rows = new Dictionary<string, object[]>();
+		private readonly Dictionary<(string, object), object[]> m_Rows = new Dictionary<(string, object), object[]>();
 
 		// No row: the success that IsNoDataFound, and row null.
 		public Result Select(string table, object key, out object[] row)
 		{
 			lock( m_Rows )
 			{
-				return m_Rows.TryGetValue(table + "/" + key, out row) ? Result.Success : Result.NoDataFound;
+				return m_Rows.TryGetValue((table, key), out row) ? Result.Success : Result.NoDataFound;
 			}
 		}
 
@@ -108,14 +108,13 @@ namespace Welririx.Core.Business
 		{
 			lock( m_Rows )
 			{
-				string id = table + "/" + key;
 				object[] stored;
-				m_Rows.TryGetValue(id, out stored);
+				m_Rows.TryGetValue((table, key), out stored);
 				if( !(stored ?? new object[0]).SequenceEqual(read ?? new object[0]) )
 				{
 					return new Result(this, read == null ? 2018 : 6011, ResultSeverity.Error, "Someone else has stored this row.");
 				}
-				m_Rows[id] = row;
+				m_Rows[(table, key)] = row;
 				return Result.Success;
 			}
 		}
